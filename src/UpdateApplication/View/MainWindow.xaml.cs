@@ -144,7 +144,7 @@ namespace UpdateApplication
                 }
                 DownloadModel.Message = "Downloading...";
                 DownloadFile(urlUpdate).Await();
-                while (!update_status) { }
+                if (!update_status) return;
                 DownloadModel.Message = "Download success.";
                 Thread.Sleep(1000);
             }
