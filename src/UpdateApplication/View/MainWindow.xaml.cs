@@ -96,6 +96,7 @@ namespace UpdateApplication
                                     File.Delete(destinationPath);
                                 }
 
+                                Directory.CreateDirectory(Path.GetDirectoryName(destinationPath));
                                 // Extract the file
                                 entry.ExtractToFile(destinationPath);
                             }
