@@ -177,6 +177,7 @@ namespace UpdateApplication
                     using (HttpResponseMessage response = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead))
                     using (HttpContent content = response.Content)
                     {
+                        response.EnsureSuccessStatusCode();
                         // Get the total file size
                         long? contentLength = content.Headers.ContentLength;
 
