@@ -15,13 +15,12 @@ public class MyWebContent
             ServicePointManager.DefaultConnectionLimit = 9999;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
-            HttpWebResponse result = null;
             Stream stream = null;
             StreamReader sr;
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.UseDefaultCredentials = true;
             request.Proxy.Credentials = CredentialCache.DefaultNetworkCredentials;
-            result = (HttpWebResponse)request.GetResponse();
+            using HttpWebResponse result = (HttpWebResponse)request.GetResponse();
             stream = result.GetResponseStream();
             sr = new StreamReader(stream, Encoding.UTF8);
             getData = sr.ReadToEnd();
