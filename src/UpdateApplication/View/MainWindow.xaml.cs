@@ -104,7 +104,7 @@ namespace UpdateApplication
                     }
                     File.Delete(zipFilePath);
                 }
-                var process = Process.Start(Directory.GetCurrentDirectory() + "\\" + main_application_name + ".exe");
+                Process.Start(Directory.GetCurrentDirectory() + "\\" + main_application_name + ".exe");
                 Close();
             }
             catch (Exception ex)
