@@ -28,7 +28,7 @@ namespace UpdateApplication
         MyWebContent web = new MyWebContent();
         private bool update_status;
         private WebClient webClient;
-        Process[] process;
+        Process[] processes;
         #endregion
         public MainWindow() 
         {
@@ -116,21 +116,21 @@ namespace UpdateApplication
         #region Process update
         private bool CheckApplicationIsRunning()
         {
-            bool b = false;
+            bool isRunning = false;
             try
             {
-                process = Process.GetProcesses();
-                foreach (Process p in process)
+                processes = Process.GetProcesses();
+                foreach (Process p in processes)
                 {
                     if (p.ProcessName.Contains(main_application_name))
                     {
                         p.Kill();
-                        b = true;
+                        isRunning = true;
                     }
                 }
             }
             catch (Exception ex) { }
-            return b;
+            return isRunning;
         }
         private void ProcessUpdate()
         {
